@@ -6,7 +6,6 @@ using System.Resources;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Navigation;
-using System.Windows.Threading;
 
 namespace HtmlReader
 {

@@ -1,5 +1,4 @@
 using HtmlReader.ViewModels;
-using HVS.Framework.Controls;
 using HVS.Framework.MVVM.Light;
 using Microsoft.Phone.Controls;
 using System.Windows;
