@@ -45,7 +45,8 @@ namespace ImageTools
         public void SetSource(Stream stream)
         {
             Bitmap = SKBitmap.Decode(stream);
-            LoadingCompleted?.Invoke(this, EventArgs.Empty);
+            if (Bitmap != null) // an image that fails to load raises no LoadingCompleted
+                LoadingCompleted?.Invoke(this, EventArgs.Empty);
         }
     }
 }

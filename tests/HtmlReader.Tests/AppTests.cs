@@ -3,6 +3,7 @@ using System.IO;
 using System.IO.IsolatedStorage;
 using System.Linq;
 using System.Text;
+using System.Threading.Tasks;
 using HtmlReader.Common;
 using HtmlReader.ViewModels;
 using HtmlReader.Views;
@@ -90,6 +91,17 @@ namespace HtmlReader.Tests
             IsolatedStorageHelper.SaveFile("24_Arial_chapter1.html", Encoding.UTF8.GetBytes("stored"));
             vm.SelectChapterCommand.Execute(vm.Content[0]);
             Assert.Equal("stored", Stored("24_Arial_chapter1.html"));
+        }
+
+        [Fact]
+        public void BrowserViewPassesAGifThatFailsToLoad()
+        {
+            string folder = Path.Combine(AppContext.BaseDirectory, "Assets/content/html");
+            File.WriteAllText(Path.Combine(folder, "broken.gif"), "GIF89a");
+            File.WriteAllText(Path.Combine(folder, "images.html"), "<body><img src=\"broken.gif\"></body>");
+
+            Assert.True(Task.Run(() => Open("/Views/DetailBrowser.xaml?title=T&file=images.html")).Wait(10000));
+            Assert.Contains("<img src=\"broken.jpg\">", Stored("24_Arial_images.html"));
         }
 
         [Fact]

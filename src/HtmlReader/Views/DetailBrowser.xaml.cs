@@ -92,19 +92,15 @@ namespace HtmlReader.Views
                                 {
                                     ImageTools.IO.Decoders.AddDecoder<GifDecoder>();
                                     ExtendedImage image = new ExtendedImage();
-                                    System.Threading.AutoResetEvent Wait = new System.Threading.AutoResetEvent(false);
                                     image.LoadingCompleted += (s, arg) =>
                                     {
-                                        Wait.Set();
+                                        WriteableBitmap wB = new WriteableBitmap(image.ToBitmap());
+                                        using (var fileStream = IsolatedStorageHelper.CreateNewFileStream(imgFileName))
+                                        {
+                                            wB.SaveJpeg(fileStream, wB.PixelWidth, wB.PixelHeight, 0, 85);
+                                        }
                                     };
                                     image.SetSource(stream);
-                                    Wait.WaitOne();
-
-                                    WriteableBitmap wB = new WriteableBitmap(image.ToBitmap());
-                                    using (var fileStream = IsolatedStorageHelper.CreateNewFileStream(imgFileName))
-                                    {
-                                        wB.SaveJpeg(fileStream, wB.PixelWidth, wB.PixelHeight, 0, 85);
-                                    }
                                 }
                                 else
                                 {
