@@ -94,14 +94,16 @@ namespace HtmlReader.Tests
         }
 
         [Fact]
-        public void BrowserViewPassesAGifThatFailsToLoad()
+        public void BrowserViewPassesAGifThatFailsToLoadAndKeepsDottedImageNames()
         {
             string folder = Path.Combine(AppContext.BaseDirectory, "Assets/content/html");
             File.WriteAllText(Path.Combine(folder, "broken.gif"), "GIF89a");
-            File.WriteAllText(Path.Combine(folder, "images.html"), "<body><img src=\"broken.gif\"></body>");
+            File.Copy(Path.Combine(folder, "lighthouse.png"), Path.Combine(folder, "lighthouse.v2.png"), true);
+            File.WriteAllText(Path.Combine(folder, "images.html"), "<body><img src=\"broken.gif\"><img src=\"lighthouse.v2.png\"></body>");
 
             Assert.True(Task.Run(() => Open("/Views/DetailBrowser.xaml?title=T&file=images.html")).Wait(10000));
-            Assert.Contains("<img src=\"broken.jpg\">", Stored("24_Arial_images.html"));
+            Assert.Contains("<img src=\"broken.jpg\"><img src=\"lighthouse.v2.jpg\">", Stored("24_Arial_images.html"));
+            Assert.StartsWith("\xFF\xD8\xFF", Stored("lighthouse.v2.jpg"));
         }
 
         [Fact]

@@ -78,7 +78,7 @@ namespace HtmlReader.Views
                         string imgFileName = item;
                         if (item.IndexOf(".png") > 0 || item.IndexOf(".gif") > 0)
                         {
-                            imgFileName = item.Substring(0, item.IndexOf(".")) + ".jpg";
+                            imgFileName = item.Substring(0, item.LastIndexOf(".")) + ".jpg";
                             html = html.Replace(item, imgFileName);
                         }
                         if (!IsolatedStorageHelper.FileExists(imgFileName))
