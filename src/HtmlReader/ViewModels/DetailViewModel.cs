@@ -62,7 +62,7 @@ namespace HtmlReader.ViewModels
         {
             get
             {
-                string font = "Arial";
+                string font = SettingViewModel.Default_Font_Type;
                 try
                 {
                     string f = GetApplicaitonSetting<string>(App.setting_font);
@@ -88,7 +88,7 @@ namespace HtmlReader.ViewModels
                 catch { }
                 if (item == null)
                 {
-                    return 24;
+                    return SettingViewModel.Default_Font_Size;
                 }
                 return item.FontSize;
             }
