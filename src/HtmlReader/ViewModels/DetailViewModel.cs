@@ -134,8 +134,7 @@ namespace HtmlReader.ViewModels
         public string GetHtml(string htmlFileName)
         {
             var helper = new ResourceHelper();
-            string html = helper.GetAppResourceText(new Uri(string.Format("Assets/content/html/{0}", htmlFileName), UriKind.Relative));
-            return html;
+            return helper.GetAppResourceText(new Uri(string.Format("Assets/content/html/{0}", htmlFileName), UriKind.Relative));
         }
 
         public string GetImageFileName(string html)
